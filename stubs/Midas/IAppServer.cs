@@ -1,0 +1,20 @@
+// Stand-in for the IAppServer interface of the outside Midas data-access library, whose type
+// library is not available here. It holds only the members that ConfigComClient implements.
+using System;
+
+namespace Midas
+{
+    /// <summary>
+    /// Provider calls of an application server, as a COM caller sees them.
+    /// </summary>
+    public interface IAppServer
+    {
+        Object AS_ApplyUpdates(string ProviderName, Object Delta, int MaxErrors, out int ErrorCount, ref Object OwnerData);
+        Object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref Object Params, ref Object OwnerData);
+        Object AS_DataRequest(string ProviderName, Object Data);
+        Object AS_GetProviderNames();
+        Object AS_GetParams(string ProviderName, ref Object OwnerData);
+        Object AS_RowRequest(string ProviderName, Object Row, int RequestType, ref Object OwnerData);
+        void AS_Execute(string ProviderName, string CommandText, ref Object Params, ref Object OwnerData);
+    }
+}
