@@ -27,7 +27,7 @@ namespace Tests
 
         public void Dispose()
         {
-            try { client.Dispose(); } catch (COMException) { }
+            client.Dispose();
             host.Close();
         }
 
