@@ -65,9 +65,10 @@ namespace ConfigService
         }
 
         /// <summary>
-        /// Retries once after a reconnect on both connection loss and timeout. An exception thrown
-        /// by the retry inside a catch block is not caught by the later handlers, so it reaches the
-        /// caller unwrapped.
+        /// Retries once after a reconnect on connection loss. A timeout also reconnects, but the
+        /// delta is not sent again, because the server may already have applied it. An exception
+        /// thrown by the retry inside a catch block is not caught by the later handlers, so it
+        /// reaches the caller unwrapped.
         /// </summary>
         public Object AS_ApplyUpdates(string ProviderName, Object Delta, int MaxErrors, out int ErrorCount, ref Object OwnerData)
         {
@@ -98,15 +99,12 @@ namespace ConfigService
                 return pResult;
 
             }
-            catch (TimeoutException)
+            catch (TimeoutException te)
             {
 
                 InicializaServer();
 
-                Object pResult = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (pResult == null)
-                { return System.DBNull.Value; }
-                return pResult;
+                throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
 
             }
             catch (Exception e)
@@ -331,12 +329,14 @@ namespace ConfigService
 
         /// <summary>
         /// The two values are stored before the channel is created, so a later reconnect can
-        /// rebuild the channel from them.
+        /// rebuild the channel from them. A previous channel is aborted before it is replaced.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+            { ((IClientChannel)com).Abort(); }
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IConfigWcfService>(valueA, valueB).Channel;
         }
 
@@ -588,14 +588,10 @@ namespace ConfigService
                 pDataOUT = (object)pDataOut;
                 return result;
             }
-            catch (TimeoutException)
+            catch (TimeoutException te)
             {
                 InicializaServer();
-                Object[] pDataOut;
-                var result = com.EjecutarSQL((Object[])pDataIN, out pDataOut, out pStError);
-                pDataOUT = (object)pDataOut;
-                return result;
-
+                throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {

@@ -1,6 +1,9 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
+using System.Threading;
+using System.Threading.Tasks;
 using ConfigService;
 using Xunit;
 
@@ -107,6 +110,24 @@ namespace Tests
         }
 
         [Fact]
+        public async Task ApplyUpdatesTimeoutIsNotSentAgain()
+        {
+            // The stand-in's records stay locked past the client's timeout, so the delta is applied after the client gave up.
+            var channel = (IContextChannel)typeof(ConfigComClient).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client);
+            channel.OperationTimeout = TimeSpan.FromSeconds(1);
+            var providers = typeof(ConfigServer.StubConfigService).GetField("Providers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var held = new ManualResetEventSlim();
+            var busy = Task.Run(() => { lock (providers) { held.Set(); Thread.Sleep(2000); } });
+            held.Wait();
+
+            object owner = null;
+            int errors;
+            Assert.Throws<COMException>(() => client.AS_ApplyUpdates("pedidos", "uno", 0, out errors, ref owner));
+            await busy;
+            Assert.Equal(1, client.AS_GetParams("pedidos", ref owner));
+        }
+
+        [Fact]
         public void ReconnectReplaysLogin()
         {
             object dataOut;
@@ -114,8 +135,10 @@ namespace Tests
             client.EjecutarSQL(new object[] { "select 1" }, out dataOut, out error);
             host.Close();
             host = ConfigServer.Program.Open(Port);
-            Assert.Equal(0, client.EjecutarSQL(new object[] { "select 2" }, out dataOut, out error));
-            Assert.Equal(new object[] { "select 2", "ana", null }, (object[])dataOut);
+            // Mono reports the dropped session as a timeout, after which the statement is not sent again.
+            Assert.Throws<COMException>(() => client.EjecutarSQL(new object[] { "select 2" }, out dataOut, out error));
+            Assert.Equal(0, client.EjecutarSQL(new object[] { "select 3" }, out dataOut, out error));
+            Assert.Equal(new object[] { "select 3", "ana", null }, (object[])dataOut);
         }
 
         [Fact]
