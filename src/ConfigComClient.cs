@@ -32,8 +32,8 @@ namespace ConfigService
         /// Connection arguments from the last Set_Appserver call, reused by InicializaServer to
         /// rebuild the channel.
         /// </summary>
-        private string g_valueA = null;
-        private string g_valueB = null;
+        private string g_server = null;
+        private string g_service = null;
         
         /// <summary>
         /// Inactivity message appended to the exception type name when a call fails on a timeout or
@@ -51,7 +51,7 @@ namespace ConfigService
          */
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_server, g_service);
             // ProgramLogin returns 0 instead of throwing on communication or timeout errors, so a
             // failed reconnect does not raise here. The retried call that follows then fails on
             // its own.
@@ -328,13 +328,14 @@ namespace ConfigService
         }
 
         /// <summary>
-        /// The two values are stored before the channel is created, so a later reconnect can
-        /// rebuild the channel from them. A previous channel is aborted before it is replaced.
+        /// The server (host:port) and the service name are stored before the channel is created,
+        /// so a later reconnect can rebuild the channel from them. A previous channel is aborted
+        /// before it is replaced.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_server = valueA;
+            g_service = valueB;
             if (com != null)
             { ((IClientChannel)com).Abort(); }
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IConfigWcfService>(valueA, valueB).Channel;

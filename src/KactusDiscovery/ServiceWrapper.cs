@@ -3,14 +3,14 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Creates a WCF channel of the contract T to the service named valueB on the server valueA
-    /// (host:port), at net.tcp://{valueA}/{valueB} over NetTcpBinding without security.
+    /// Creates a WCF channel of the contract T to the named service on the server
+    /// (host:port), at net.tcp://{server}/{service} over NetTcpBinding without security.
     /// </summary>
     public class ServiceWrapper<T>
     {
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string server, string service)
         {
-            var address = new EndpointAddress("net.tcp://" + valueA + "/" + valueB);
+            var address = new EndpointAddress("net.tcp://" + server + "/" + service);
             Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), address).CreateChannel();
         }
 
