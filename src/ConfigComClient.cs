@@ -1,4 +1,3 @@
-using Microsoft.Win32;
 using System;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
@@ -404,7 +403,7 @@ namespace ConfigService
             try
             {
                 Object[] pDataOut;
-                var result = com.Generic((Object[])pData, out pDataOut);
+                var result = com.Generic(pData, out pDataOut);
                 pDataOUT = pDataOut;
                 return result;
             }
@@ -435,8 +434,7 @@ namespace ConfigService
         {
             try
             {
-                var result = com.BuscarFechaServidor();
-                return result;
+                return com.BuscarFechaServidor();
             }
             catch (FaultException fe)
             {
@@ -488,7 +486,7 @@ namespace ConfigService
             {
                 Object[] pDataOut;
                 com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOut);
-                pDataOUT = (object)pDataOut;
+                pDataOUT = pDataOut;
             }
             catch (FaultException fe)
             {
@@ -571,7 +569,7 @@ namespace ConfigService
 
                 Object[] pDataOut;
                 var result = com.EjecutarSQL((Object[])pDataIN, out pDataOut, out pStError);
-                pDataOUT = (object)pDataOut;
+                pDataOUT = pDataOut;
                
                 
 
@@ -586,7 +584,7 @@ namespace ConfigService
                 InicializaServer();
                 Object[] pDataOut;
                 var result = com.EjecutarSQL((Object[])pDataIN, out pDataOut, out pStError);
-                pDataOUT = (object)pDataOut;
+                pDataOUT = pDataOut;
                 return result;
             }
             catch (TimeoutException te)
